@@ -1,0 +1,7 @@
+test:
+	xvfb-run -a dotnet test tests
+
+example:
+	dotnet build example
+
+.PHONY: test example
