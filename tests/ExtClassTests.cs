@@ -1,9 +1,9 @@
 using System.Drawing;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Xunit;
 
-// Controls of Mono's WinForms are used from one thread at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace Regexe.Tests
@@ -13,11 +13,11 @@ namespace Regexe.Tests
         [Fact]
         public void SetRefAttachesTheObjectThatRefObjGivesBack()
         {
-            var match = System.Text.RegularExpressions.Regex.Match("a12", @"\d+");
+            var match = Regex.Match("a12", @"\d+");
             var node = new TreeNode(match.Value);
 
             Assert.Same(node, node.SetRef(match));
-            Assert.Same(match, node.RefObj<System.Text.RegularExpressions.Match>());
+            Assert.Same(match, node.RefObj<Match>());
         }
 
         [Fact]
