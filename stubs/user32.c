@@ -1,8 +1,6 @@
 /*
- * Stand-in for Windows' user32.dll and kernel32.dll on an X display, not Windows: only the seven
- * functions that src/ColorDialogEx.cs imports, with the parameters and results of its DllImports.
- * Under Mono's X11 driver a control's Handle is its X window. Built into libuser32.so, with
- * libkernel32.so a link to it.
+ * Stand-in for Windows' user32.dll and kernel32.dll, not Windows: the seven functions that
+ * src/ColorDialogEx.cs imports, on the X display, where Mono's control Handle is an X window.
  */
 #include <X11/Xlib.h>
 #include <pthread.h>
@@ -17,7 +15,7 @@ typedef struct { int left, top, right, bottom; } RECT;
 typedef intptr_t (*HOOKPROC)(int code, intptr_t wParam, intptr_t lParam);
 typedef struct { Display *display; HOOKPROC proc; volatile int unhooked; } Hook;
 
-/* Xlib is used with a connection per thread, so none is shared with Mono's or another thread's. */
+/* A display connection per thread, shared with no other. */
 static __thread Display *thread_display;
 
 static Display *display(void)
@@ -52,7 +50,7 @@ int GetWindowRect(intptr_t hWnd, RECT *rect)
     return 1;
 }
 
-/* Moves the window; its size and stacking stay, as with the flags that ColorDialogEx passes. */
+/* Moves the window; size and stacking stay, as ColorDialogEx's flags ask. */
 int SetWindowPos(intptr_t hWnd, int hWndInsertAfter, int x, int y, int cx, int cy, unsigned int uFlags)
 {
     XMoveWindow(display(), hWnd, x, y);

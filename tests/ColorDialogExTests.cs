@@ -28,8 +28,7 @@ namespace Regexe.Tests
             Assert.NotEqual(Point.Empty, offset);
         }
 
-        // Runs show from an owner shown where it sets; a timer closes each dialog with OK on its
-        // second tick, noting where it stood from the owner's top-right.
+        // A timer closes each dialog with OK on its second tick, noting its offset from the owner's top-right.
         private static DialogResult ShowFromOwner(Func<Form, DialogResult> show, out Point offset)
         {
             using (var owner = new Form { StartPosition = FormStartPosition.Manual, Location = new Point(40, 60), Size = new Size(300, 200) })
