@@ -21,6 +21,8 @@ public static class ColorDialogEx
     private static IntPtr hHook = IntPtr.Zero;
 
     private delegate IntPtr HOOKPROC(int nCode, IntPtr wParam, IntPtr lParam);
+    // Kept in a field so that the delegate handed to the native hook is not collected while hooked.
+    private static readonly HOOKPROC hookProc = HookProc;
 
     private const int GWL_HINSTANCE = -6;
     private const int WH_CBT = 5;
@@ -85,7 +87,7 @@ public static class ColorDialogEx
         IntPtr threadId = GetCurrentThreadId();
         // The hook is limited to the calling thread, which must be the UI thread that owns the
         // dialog.
-        hHook = SetWindowsHookEx(HookProc, hInstance, threadId);
+        hHook = SetWindowsHookEx(hookProc, hInstance, threadId);
 
         if (owner != null)
             return Me.ShowDialog(owner);
