@@ -58,7 +58,7 @@ namespace Regexe
             {
                 // The recursive call already yields only T, so this test never rejects anything.
                 if (child is T)
-                    yield return (T)child;
+                    yield return child;
             }
         }
     }
