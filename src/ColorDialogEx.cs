@@ -104,7 +104,6 @@ public static class ColorDialogEx
         if (nCode == HCBT_ACTIVATE)
         {
             RECT parentRect = GetWindowRect(hOwner);
-            RECT dialogRect = GetWindowRect(wParam);
             // Places the dialog's top-left at the owner's top-right corner, so it opens beside the
             // owner and keeps its own size.
             int x = parentRect.Right;
